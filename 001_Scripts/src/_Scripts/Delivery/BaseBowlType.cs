@@ -1,0 +1,5 @@
+public enum BaseBowlType
+{
+	Pace = 0,
+	Spin = 1
+}

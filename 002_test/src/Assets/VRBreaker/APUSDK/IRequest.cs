@@ -1,0 +1,8 @@
+public interface IRequest
+{
+	ServerResponseHandler ServerResponseHandler { get; }
+
+	object Message { get; }
+
+	bool HasArrived();
+}

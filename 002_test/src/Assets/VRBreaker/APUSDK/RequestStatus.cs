@@ -1,0 +1,6 @@
+public enum RequestStatus
+{
+	NONE,
+	WAITING,
+	RECEIVED
+}

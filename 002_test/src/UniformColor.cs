@@ -1,0 +1,7 @@
+public enum UniformColor
+{
+	Green,
+	Blue,
+	Red,
+	Yellow
+}

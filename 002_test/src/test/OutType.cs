@@ -1,0 +1,5 @@
+public enum OutType
+{
+	Bowled = 1,
+	Caught
+}

@@ -1,0 +1,10 @@
+public enum StatsType
+{
+	GamesPlayed,
+	Runs,
+	Out,
+	ShotsPlayed,
+	ShotsHit,
+	NoShotPlayed,
+	InningsScore
+}
