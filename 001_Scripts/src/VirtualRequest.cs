@@ -34,7 +34,7 @@ public class VirtualRequest : IRequest
 	{
 		if (Time.time - _startTime > _delay)
 		{
-			_requestTracker.Status = RequestStatus.IN_PROGRESS;
+			_requestTracker.Status = RequestStatus.RECEIVED;
 			return true;
 		}
 

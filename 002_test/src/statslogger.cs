@@ -3,6 +3,8 @@ using System.Collections;
 
 public class StatsLogger {
 
+	private ArrayList _statsList;
+
 	private StatsLogger() {
 		_statsList = new ArrayList();
 	}

@@ -8,7 +8,7 @@ public class WebRequest : MonoBehaviour {
 	private const int WEB_METHOD_TIMEOUT = 10000;
 	
 	public void InvokeURL(string serviceURL, WebAsyncCallback callback, object parameter) {
-		_url = SERVER_ADDRESS + serviceURL;
+		_url = (Debug.isDebugBuild ? SERVER_ADDRESS_DEV : SERVER_ADDRESS) + serviceURL;
 		_www = new WWW(_url);
 		_callback = callback;
 		_obj = parameter;
@@ -16,7 +16,7 @@ public class WebRequest : MonoBehaviour {
 	}
 
 	public void InvokeURL(string serviceURL, WWWForm form, WebAsyncCallback callback, object parameter) {
-		_url = SERVER_ADDRESS + serviceURL;
+		_url = (Debug.isDebugBuild ? SERVER_ADDRESS_DEV : SERVER_ADDRESS) + serviceURL;
 		_www = new WWW(_url, form);
 		_callback = callback;
 		_obj = parameter;

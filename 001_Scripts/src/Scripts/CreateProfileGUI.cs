@@ -25,6 +25,11 @@ public class CreateProfileGUI : MonoBehaviour {
 		_keyboard = ComponentFinder.Find("Keyboard", "Keyboard") as Keyboard;
 		_gameManager = ComponentFinder.Find("GameManager", "GameManager") as GameManager;
 
+		_usernameRect = new Rect(40, 60, 240, 25);
+		_passwordRect = new Rect(40, 110, 240, 25);
+		_confirmRect = new Rect(40, 160, 240, 25);
+		_emailRect = new Rect(40, 210, 240, 25);
+
 		_keyboard.Visible = true;
 		_emailAddress = _confirmedPassword = _password = _username = _error = string.Empty;
 		_keyboard.Text = _username;

@@ -15,6 +15,9 @@ public class CreditsGUI : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_gameManager = GameObject.Find("GameManager").GetComponent("GameManager") as GameManager;
+		_windowRect = new Rect(20, 65, 280, 350);
+		TextAsset credits = Resources.Load("credits") as TextAsset;
+		_credits = credits.text.Split(new char[] {'\r', '\n'}, System.StringSplitOptions.RemoveEmptyEntries);
 	}
 
     void OnGUI() {

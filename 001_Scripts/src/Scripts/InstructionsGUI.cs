@@ -25,6 +25,10 @@ public class InstructionsGUI : MonoBehaviour {
     Annotation[] _help2Annotations;
 
     void Start() {
+        _instructionRect = new Rect(32f, 70f, 256f, 320f);
+        _backButtonRect = new Rect(10f, 452f, 80f, 25f);
+        _nextButtonRect = new Rect(230f, 452f, 80f, 25f);
+
         _help1Annotations = new Annotation[] {
             new Annotation(new Rect(175f, 115f, 140f, 20f), "Release to Swing"),
             new Annotation(new Rect(175f, 175f, 140f, 20f), "Draw the Shot"),

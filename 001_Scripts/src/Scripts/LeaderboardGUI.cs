@@ -53,6 +53,25 @@ public class LeaderboardGUI : MonoBehaviour {
     private int[] _buttonX = new int[] {40, 120, 200, 40, 120, 200};
     private int[] _buttonY = new int[] {380, 380, 380, 410, 410, 410};
 
+    void Start() {
+        _backdrop = GetComponent(typeof(GUITexture)) as GUITexture;
+        _tabRect = new Rect[TABS];
+        for (int i = 0; i < TABS; i++) {
+            _tabRect[i] = new Rect(_buttonX[i], _buttonY[i], 75, 25);
+        }
+        _backRect = new Rect(10, 452, 80, 25);
+        _headingValueRect = new Rect(225, 78, 70, 20);
+        _lbNo = new Rect[MAX_LEADERS_PER_PAGE];
+        _lbName = new Rect[MAX_LEADERS_PER_PAGE];
+        _lbValue = new Rect[MAX_LEADERS_PER_PAGE];
+        for (int i = 0; i < MAX_LEADERS_PER_PAGE; i++) {
+            _lbNo[i] = new Rect(35, 100 + i * 21, 30, 20);
+            _lbName[i] = new Rect(70, 100 + i * 21, 150, 20);
+            _lbValue[i] = new Rect(225, 100 + i * 21, 70, 20);
+        }
+        FetchLeaderboards();
+    }
+
     void OnGUI() {
         if (leaderboardSkin != null) {
             GUI.skin = leaderboardSkin;

@@ -38,7 +38,7 @@ public class BallHitState : GameState {
 	{
 		float delta = Time.time - _shotHitStartTime;
 		
-		CameraController.Instance.MoveToDistantPosition();
+		CameraController.Instance.MoveToShotPosition();
 		BallPathController.Instance.Show = !FielderManager.Instance.FieldersHaveBall;
 		if(!FielderManager.Instance.FieldersHaveBall)
 			_ballTransform.position = _ballPath.GetLerpedPosition(delta, _lastIndex, out _lastIndex);

@@ -4,8 +4,8 @@ public class FeedbackController : MonoBehaviour{
 	
 	
 	public GUISkin Skin;
-	private Rect _feedbackRect;
-	private string _feedback;
+	private Rect _feedbackRect = new Rect(0, 445, 320, 35);
+	private string _feedback = string.Empty;
 	
 	public void OnGUI()
 	{

@@ -261,7 +261,7 @@ public class GameStateController : MonoBehaviour {
 		Color newAmbientLight = new Color(1.0f, 1.0f, 1.0f);
 		RenderSettings.ambientLight = newAmbientLight;
 		
-		_shotRequestTracker = new RequestTracker(RequestStatus.Perfect);
+		_shotRequestTracker = new RequestTracker(RequestStatus.NONE);
 		_fieldingSimulator = new FieldingSimulator();
 		
 		_virtualServer = new VirtualServer();
@@ -269,6 +269,9 @@ public class GameStateController : MonoBehaviour {
 		_gameInfo = new GameInfo();
 		
 		_currentProfile = ProfileManager.Instance.Current;
+		
+		_scoreRect = new Rect(10, 5, 160, 25);
+		_oversRect = new Rect(10, 30, 160, 25);
 	}
 	
 	public bool ShowGestureTrail
@@ -434,15 +437,15 @@ public class GameStateController : MonoBehaviour {
 		if(_gesture != null)
 		{
 			if (_gesture.ShotProfile != null)
-				StatsLogger.Instance.IncrementStat(StatsType.ShotPlayed, _gesture.ShotProfile.ID, 1);
+				StatsLogger.Instance.IncrementStat(StatsType.ShotsPlayed, _gesture.ShotProfile.ID, 1);
 		}
 		float difficultyModifier = 1.0f;
 
-		if(_gameManager.Difficulty == Difficulty.Beginner)
+		if(_gameManager.Difficulty == Difficulty.Easy)
 		{
 			difficultyModifier = 1.2f;
 		}
-		else if(_gameManager.Difficulty == Difficulty.Amateur)
+		else if(_gameManager.Difficulty == Difficulty.Medium)
 		{
 			difficultyModifier = 1.1f;
 		}
@@ -461,7 +464,7 @@ public class GameStateController : MonoBehaviour {
 		
 		//record the batter hit it, if there was gesture
 		if(_gesture != null && _gesture.ShotProfile != null && !_clientShot.IsMiss)
-			StatsLogger.Instance.IncrementStat(StatsType.ShotHit, _gesture.ShotProfile.ID, 1);
+			StatsLogger.Instance.IncrementStat(StatsType.ShotsHit, _gesture.ShotProfile.ID, 1);
 		
 		if(_gesture != null && _clientShot.IsMiss)
 			return;
@@ -489,12 +492,12 @@ public class GameStateController : MonoBehaviour {
 		_simTime = Time.realtimeSinceStartup;
 		float timeout = 1.0f;
 		float reactModifier = 1.0f;
-		if(_gameManager.Difficulty == Difficulty.Beginner)
+		if(_gameManager.Difficulty == Difficulty.Easy)
 		{
 			timeout = 0.8f;
 			reactModifier = 0.8f;
 		}
-		else if(_gameManager.Difficulty == Difficulty.Amateur)
+		else if(_gameManager.Difficulty == Difficulty.Medium)
 		{
 			reactModifier = 0.9f;
 			timeout = 1.0f;
@@ -526,8 +529,9 @@ public class GameStateController : MonoBehaviour {
 		_fieldSetupManager = new FieldSetupManager("fieldSetups");
 		
 		_state = new PreDeliveryState();
+		StartNewOver();
 		
-		StatsLogger.Instance.RegisterStat(StatsType.OversPlayed, _gameInfo.OversPerInnings, 1);
+		StatsLogger.Instance.RegisterStat(StatsType.GamesPlayed, _gameInfo.OversPerInnings, 1);
 	}
 	
 	public void DeliveryCallback(object message)
@@ -548,8 +552,8 @@ public class GameStateController : MonoBehaviour {
 	public void Bowled()
 	{
 		//send to the statslogger
-		StatsLogger.Instance.RegisterStat(StatsType.PlayerOut, OversPerInnings, _gameInfo.BatterScore); 		
-		StatsLogger.Instance.IncrementStat(StatsType.OutReason, (int)OutReasons.Bowled, 1);
+		StatsLogger.Instance.RegisterStat(StatsType.InningsScore, OversPerInnings, _gameInfo.BatterScore); 		
+		StatsLogger.Instance.IncrementStat(StatsType.Out, (int)OutType.Bowled, 1);
 		
 		//notificationtext
 		DisplayNotification(Notification.Bowled);

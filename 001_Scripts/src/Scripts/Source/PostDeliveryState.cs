@@ -44,15 +44,15 @@ public class PostDeliveryState : GameState {
 		}
 		else if(gsc.BallResult.Runs > 0)
 		{
-			notification = (Notification)((int)Notification.One + (gsc.BallResult.Runs - 1));
+			notification = (Notification)((int)Notification.Runs1 + (gsc.BallResult.Runs - 1));
 		}
 		
 		if(gsc.BallResult.IsCaughtOnFull && !gsc.BallResult.IsMiss)
 		{
 			//you can hit the ball and be caught on the full.
 			//send to the statslogger
-			StatsLogger.Instance.RegisterStat(StatsType.PlayerOut, gsc.OversPerInnings, gsc.GameInfo.BatterScore); 		
-			StatsLogger.Instance.IncrementStat(StatsType.OutReason, (int)OutReasons.Caught, 1);
+			StatsLogger.Instance.RegisterStat(StatsType.InningsScore, gsc.OversPerInnings, gsc.GameInfo.BatterScore); 		
+			StatsLogger.Instance.IncrementStat(StatsType.Out, (int)OutType.Caught, 1);
 			
 			gsc.GameInfo.IncreaseWickets();
 			notification = Notification.Caught;
@@ -62,7 +62,7 @@ public class PostDeliveryState : GameState {
 		if(gsc.BallResult.Runs > 0)
 		{
 		gsc.GameInfo.IncreaseRuns(gsc.BallResult.Runs);
-		StatsLogger.Instance.IncrementStat(StatsType.Run, gsc.BallResult.Runs, 1);
+		StatsLogger.Instance.IncrementStat(StatsType.Runs, gsc.BallResult.Runs, 1);
 		}
 		
 		gsc.DisplayNotification(notification);
@@ -72,7 +72,7 @@ public class PostDeliveryState : GameState {
 		if(gsc.GameInfo.GameOver)
 		{
 			//record the game as complete
-			StatsLogger.Instance.RegisterStat(StatsType.PlayerOut, gsc.OversPerInnings, gsc.GameInfo.BatterScore);
+			StatsLogger.Instance.RegisterStat(StatsType.InningsScore, gsc.OversPerInnings, gsc.GameInfo.BatterScore);
 			
 			//send to statslogger
 			gsc.UploadStats();
@@ -80,6 +80,7 @@ public class PostDeliveryState : GameState {
 		else if (isNextOver)
 		{
 			gsc.UploadStats();
+			gsc.StartNewOver();
 		}
 		
 		//reset back to the start.

@@ -6,9 +6,9 @@ public class PreDeliveryState : GameState
 	private static int bowl;
 	
 	private bool _fielderView;
-	private float _maxFielderViewYaw;
-	private float _maxFielderViewPitch;
-	private Rect _panAndZoomRect;
+	private float _maxFielderViewYaw = 90f;
+	private float _maxFielderViewPitch = 30f;
+	private Rect _panAndZoomRect = new Rect( 0, 60, 320, 390 );
 	
 	public bool InFielderView { get { return _fielderView; } }
 	

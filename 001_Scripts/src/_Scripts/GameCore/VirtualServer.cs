@@ -32,7 +32,7 @@ public class VirtualServer : IServer
 	
 	public RequestTracker RequestAction(string actionName, ArrayList actionArgs, ServerResponseHandler serverResponseHandler)
 	{
-		RequestTracker	requestTracker = new RequestTracker(RequestStatus.PENDING);
+		RequestTracker	requestTracker = new RequestTracker(RequestStatus.WAITING);
 		object message = ProcessAction(actionName, actionArgs);
 		IRequest request = new VirtualRequest(serverResponseHandler, message, requestTracker);
 		_requests.Add(request);

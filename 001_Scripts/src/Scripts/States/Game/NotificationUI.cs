@@ -22,7 +22,7 @@ public class NotificationUI : MonoBehaviour
 	public Texture Background;
 	public Texture Default;
 	
-	private Rect _rect;
+	private Rect _rect = new Rect( 96f, 176f, 128f, 128f );
 	private float _startTime;
 	private bool _finished = true;
 	private Notification _notification;
@@ -36,6 +36,13 @@ public class NotificationUI : MonoBehaviour
 	public void Remove()
 	{
 		_finished = true;
+	}
+	
+	public void Display( Notification notification )
+	{
+		_notification = notification;
+		_startTime = Time.time;
+		_finished = false;
 	}
 	
 	public void OnGUI()

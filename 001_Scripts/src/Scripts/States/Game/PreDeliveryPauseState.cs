@@ -12,7 +12,7 @@ public class PreDeliveryPauseState : GameState
 	public override void FixedUpdate()
 	{
 		GameStateController gameController = GameStateController.Instance;
-		if( gameController.DeliveryRequestTracker.Status == RequestStatus.Received )
+		if( gameController.DeliveryRequestTracker.Status == RequestStatus.RECEIVED )
 		{
 			gameController.State = new RunInState();
 			gameController.ShowGestureTrail = true;
