@@ -54,7 +54,7 @@ public class LeaderboardGUI : MonoBehaviour {
     private int[] _buttonY = new int[] {380, 380, 380, 410, 410, 410};
 
     void Start() {
-        _backdrop = GetComponent(typeof(GUITexture)) as GUITexture;
+        _backdrop = ComponentFinder.Find("Backdrop", "GUITexture") as GUITexture;
         _tabRect = new Rect[TABS];
         for (int i = 0; i < TABS; i++) {
             _tabRect[i] = new Rect(_buttonX[i], _buttonY[i], 75, 25);

@@ -11,6 +11,7 @@ public class RunInState : GameState
 		_perceivedDelivery = gameController.PerceivedDelivery;
 		
 		BowlerController bowler = BowlerController.Instance;
+		bowler.Reset();
 		bowler.StartRunup();
 		
 		Objects.Ball.renderer.enabled = true;
