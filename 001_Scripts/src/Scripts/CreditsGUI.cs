@@ -50,12 +50,12 @@ public class CreditsGUI : MonoBehaviour {
         // MOUSE UP OR DOWN THROUGH CONTROLS
         Rect upRect = new Rect(145, 40, 30, 20);
         if (GUI.RepeatButton(upRect, string.Empty, GUI.skin.GetStyle("uparrow")) && _baseLine > 0) {
-            _baseLine--;
+            _baseLineControl--;
         }
 
         Rect downRect = new Rect(145, 420, 30, 20);
         if (GUI.RepeatButton(downRect, string.Empty, GUI.skin.GetStyle("downarrow")) && _baseLine < _credits.Length - LINES_PER_PAGE) {
-            _baseLine++;
+            _baseLineControl++;
         }
 
         _baseLineControl = GUIGesture.VerticalSlider(_windowRect, _baseLineControl, 0f, _credits.Length - LINES_PER_PAGE, 0.01f);

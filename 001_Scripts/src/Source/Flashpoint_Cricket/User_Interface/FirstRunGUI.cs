@@ -51,6 +51,11 @@ public class FirstRunGUI: MonoBehaviour
 		string allow = (_gameManager.AllowNetworkAccess? "Disable" : "Allow") + " Network Access";
 		_gameManager.AllowNetworkAccess = SFGUI.Toggle(_toggleRect, _gameManager.AllowNetworkAccess, allow);
 		
+		if (SFGUI.Button(_helpRect, "Help"))
+		{
+			_gameManager.GotoInstructions();
+		}
+		
 		var msg1 = new Rect(10, 430, 300, 15);
 		GUI.Label(msg1, "Network access is required to access the Hall of Fame", Skin.GetStyle("centredlabel12"));
 		var msg2 = new Rect(10, 442, 300, 15);
