@@ -118,11 +118,6 @@ namespace UnityEngine
 			return component;
 		}
 
-		public T AddComponent<T>() where T : Component
-		{
-			return (T)AddComponent(typeof(T));
-		}
-
 		public Component GetComponent(Type type)
 		{
 			foreach (Component component in ComponentList)
@@ -133,11 +128,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public T GetComponent<T>() where T : Component
-		{
-			return GetComponent(typeof(T)) as T;
 		}
 
 		// By the class name: the class itself first, then a class derived from one of that name.

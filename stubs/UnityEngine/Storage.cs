@@ -8,11 +8,11 @@ using System.Text;
 namespace UnityEngine
 {
 	// Kept in PlayerPrefs.txt in the current folder: read when first needed, written on each Set.
-	// One line a key: kind (i, f or s), tab, key, tab, value (tabs, new lines and \ escaped).
+	// One line a key: key, tab, whole number.
 	public sealed class PlayerPrefs
 	{
 		private const string FileName = "PlayerPrefs.txt";
-		private static Dictionary<string, object> _values;
+		private static Dictionary<string, int> _values;
 
 		public static int GetInt(string key)
 		{
@@ -21,55 +21,19 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue)
 		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+			int value;
+			return Values.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
 		public static void SetInt(string key, int value)
 		{
-			Set(key, value);
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, value);
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
-		}
-
-		public static void SetString(string key, string value)
-		{
-			Set(key, value ?? "");
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void Save()
-		{
-			Write();
+			Values[key] = value;
+			StringBuilder text = new StringBuilder();
+			foreach (KeyValuePair<string, int> entry in Values)
+			{
+				text.Append(entry.Key).Append('\t').Append(entry.Value.ToString(CultureInfo.InvariantCulture)).Append('\n');
+			}
+			File.WriteAllText(FileName, text.ToString());
 		}
 
 		// Forgets what was read, so the file is read again (a fresh world).
@@ -78,91 +42,28 @@ namespace UnityEngine
 			_values = null;
 		}
 
-		private static Dictionary<string, object> Values
+		private static Dictionary<string, int> Values
 		{
 			get
 			{
 				if (_values == null)
 				{
-					_values = Read();
+					_values = new Dictionary<string, int>();
+					if (File.Exists(FileName))
+					{
+						foreach (string line in File.ReadAllLines(FileName))
+						{
+							string[] parts = line.Split('\t');
+							int value;
+							if (parts.Length == 2 && int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
+							{
+								_values[parts[0]] = value;
+							}
+						}
+					}
 				}
 				return _values;
 			}
-		}
-
-		private static void Set(string key, object value)
-		{
-			Values[key] = value;
-			Write();
-		}
-
-		private static Dictionary<string, object> Read()
-		{
-			Dictionary<string, object> values = new Dictionary<string, object>();
-			if (!File.Exists(FileName))
-			{
-				return values;
-			}
-			foreach (string line in File.ReadAllLines(FileName))
-			{
-				string[] parts = line.Split('\t');
-				if (parts.Length != 3)
-				{
-					continue;
-				}
-				string key = Unescape(parts[1]);
-				string text = Unescape(parts[2]);
-				int i;
-				float f;
-				if (parts[0] == "i" && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
-				{
-					values[key] = i;
-				}
-				else if (parts[0] == "f" && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-				{
-					values[key] = f;
-				}
-				else if (parts[0] == "s")
-				{
-					values[key] = text;
-				}
-			}
-			return values;
-		}
-
-		private static void Write()
-		{
-			StringBuilder text = new StringBuilder();
-			foreach (KeyValuePair<string, object> entry in Values)
-			{
-				string kind = entry.Value is int ? "i" : entry.Value is float ? "f" : "s";
-				string value = entry.Value is float ? ((float)entry.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(entry.Value, CultureInfo.InvariantCulture);
-				text.Append(kind).Append('\t').Append(Escape(entry.Key)).Append('\t').Append(Escape(value)).Append('\n');
-			}
-			File.WriteAllText(FileName, text.ToString());
-		}
-
-		private static string Escape(string text)
-		{
-			return text.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-		}
-
-		private static string Unescape(string text)
-		{
-			StringBuilder result = new StringBuilder();
-			for (int i = 0; i < text.Length; i++)
-			{
-				if (text[i] == '\\' && i + 1 < text.Length)
-				{
-					i++;
-					result.Append(text[i] == 't' ? '\t' : text[i] == 'n' ? '\n' : text[i] == 'r' ? '\r' : text[i]);
-				}
-				else
-				{
-					result.Append(text[i]);
-				}
-			}
-			return result.ToString();
 		}
 	}
 
