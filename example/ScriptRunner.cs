@@ -9,6 +9,7 @@ using UnityEngine;
 // Runs an input script against the game, one command a line:
 //   click X Y                      Fire1 down at X,Y for one frame, then up for one frame
 //   drag X1 Y1 X2 Y2 [FRAMES]      Fire1 down at X1,Y1, moved to X2,Y2 over FRAMES frames (default 10), then up
+//   drag X1 Y1 X2 Y2 FRAMES BUTTON the same with BUTTON (e.g. Fire2) held instead of Fire1
 //   axis NAME VALUE                an input axis held for one frame (NAME may hold spaces: Mouse ScrollWheel)
 //   wait SECONDS                   SECONDS / 0.02 frames
 //   screen                         the loaded scene and every control drawn in the last frame
@@ -80,14 +81,15 @@ public static class ScriptRunner
 			{
 				float x1 = Number(words[1]), y1 = Number(words[2]), x2 = Number(words[3]), y2 = Number(words[4]);
 				int frames = words.Length > 5 ? (int)Number(words[5]) : 10;
+				string button = words.Length > 6 ? words[6] : "Fire1";
 				if (frames < 1)
 					frames = 1;
-				Host.SetMouse(x1, y1, true);
+				Press(x1, y1, button);
 				Step();
 				for (int i = 1; i <= frames; i++)
 				{
 					float t = (float)i / frames;
-					Host.SetMouse(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t, true);
+					Press(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t, button);
 					Step();
 				}
 				Host.SetMouse(x2, y2, false);
@@ -140,6 +142,14 @@ public static class ScriptRunner
 			if (left > 0)
 				Thread.Sleep(left);
 		}
+	}
+
+	// Fire1 goes with the mouse; another button is held for the next frame, as the stand-in holds named buttons.
+	static void Press(float x, float y, string button)
+	{
+		Host.SetMouse(x, y, button == "Fire1");
+		if (button != "Fire1")
+			Host.SetAxis(button, 1f);
 	}
 
 	static void Steps(int frames)
