@@ -41,10 +41,11 @@ public class GameServer {
 	}
 
 	// Stops listening and waits for the request in hand; what was sent is kept for a later Start.
+	// At most a second: on Linux a GetContext begun just as the listener closes can wait for ever.
 	public void Stop() {
 		if (_listener == null) return;
 		_listener.Close();
-		_thread.Join();
+		_thread.Join(1000);
 		_listener = null;
 		_thread = null;
 	}
