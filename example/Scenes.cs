@@ -19,11 +19,15 @@ public static class Scenes
 		Host.RegisterScene("OnField", OnField);
 	}
 
-	// GameManager keeps itself (DontDestroyOnLoad), starts the menu music and loads MainMenu.
+	// GameManager keeps itself (DontDestroyOnLoad), starts the menu music and loads MainMenu; a child holds
+	// the button-press sound it hands to SFGUI.
 	static void Startup()
 	{
 		var manager = Make("GameManager", typeof(AudioSource), typeof(GameManager));
 		Get<AudioSource>(manager).clip = Clip("MenuMusic");
+		var buttonPress = Get<AudioSource>(Child(manager, "ButtonPress", typeof(AudioSource)));
+		buttonPress.clip = Clip("ButtonPress");
+		Get<GameManager>(manager).ButtonPressAudioSource = buttonPress;
 	}
 
 	static void MainMenu()

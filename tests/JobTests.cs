@@ -119,6 +119,8 @@ public class JobTests
 		Game.Click("Options");
 		Game.Drag(270, 115, 70, 115);	// effects slider, 200 px left at 0.01 a px: 8 -> 6
 		Game.Click("3 Overs");
+		Assert.True(GameManager.Instance.ButtonPressAudioSource.isPlaying);	// the press sound, at the effects volume
+		Assert.Equal(0.75f, GameManager.Instance.ButtonPressAudioSource.volume);
 		Game.Click("Enabled");
 
 		Game.Start();

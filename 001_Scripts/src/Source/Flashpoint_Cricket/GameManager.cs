@@ -10,6 +10,9 @@ public class GameManager : MonoBehaviour
 	
 	private bool _isQuickStart;
 	
+	// The button-press sound SFGUI plays (not the music's AudioSource): set in the Startup scene.
+	public AudioSource ButtonPressAudioSource;
+	
 	public static GameManager Instance
 	{
 		get
@@ -80,6 +83,7 @@ public class GameManager : MonoBehaviour
 	{
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
+		SFGUI.ButtonPressAudioSource = ButtonPressAudioSource;
 	}
 	
 	void Start()
