@@ -125,12 +125,13 @@ public static class Game
 			Host.Step();
 	}
 
+	// Down, up (a button answers), then the frame that draws what it led to.
 	public static void Click(float x, float y)
 	{
 		Host.SetMouse(x, y, true);
 		Host.Step();
 		Host.SetMouse(x, y, false);
-		Host.Step();
+		Frames(2);
 	}
 
 	// The button or toggle showing the text.

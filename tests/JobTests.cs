@@ -139,6 +139,7 @@ public class JobTests
 		Game.Click("Options");
 		Game.Click("Credits");
 		string top = FirstCreditLine();
+		Assert.Equal("Flashpoint Cricket", top);	// the tap that opened it does not scroll it
 
 		Host.SetMouse(160, 430, true);	// the down arrow, held for 3 frames
 		Game.Frames(3);

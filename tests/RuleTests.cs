@@ -374,8 +374,10 @@ public class RuleTests
 		Game.CreateProfile("dee", password, confirm, email);
 		Assert.Contains("Error", Game.Texts);
 		Assert.Contains(error, Game.Texts);
-		Game.Click("OK");
+		var fields = Host.Controls.Where(c => c.Kind.EndsWith("Field")).Select(c => c.Text).ToList();
+		Game.Click("OK");	// answers as the finger lifts: the keyboard it shows types nothing
 		Assert.DoesNotContain("Error", Game.Texts);
+		Assert.Equal(fields, Host.Controls.Where(c => c.Kind.EndsWith("Field")).Select(c => c.Text));
 		Assert.Null(ProfileManager.Instance.Current);
 	}
 

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	// Immediate mode GUI, called from OnGUI once a frame. Nothing is drawn: every control is recorded for
-	// the host. A press of Fire1 (the frame it goes down) inside an enabled Button or Toggle answers
-	// once: the first control that takes it uses it up.
+	// the host. A press of Fire1 begins on the first enabled Button, Toggle or RepeatButton under it on the
+	// frame it goes down; a Button or Toggle answers once, on the frame Fire1 is released inside it, and a
+	// RepeatButton each frame Fire1 is held over it.
 	public class GUI
 	{
 		public delegate void WindowFunction(int id);
@@ -14,6 +15,7 @@ namespace UnityEngine
 		private static GUISkin _defaultSkin = new GUISkin();
 		private static bool _enabled = true;
 		private static bool _pressUsed;
+		private static DrawnControl _pressedControl;	// the control the press began on, as drawn then
 		private static Vector2 _origin = Vector2.zero;
 		private static string _nextControlName;
 		private static string _focusedControl;
@@ -71,7 +73,7 @@ namespace UnityEngine
 		public static bool RepeatButton(Rect position, string text, GUIStyle style)
 		{
 			DrawnControl control = Record("RepeatButton", position, Describe(text, null, style));
-			return control.Enabled && Input.Fire1 && control.Rect.Contains(Input.GuiMouse);
+			return PressBeganOn(control) && control.Enabled && Input.Fire1 && control.Rect.Contains(Input.GuiMouse);
 		}
 
 		public static bool Toggle(Rect position, bool value, string text)
@@ -158,6 +160,10 @@ namespace UnityEngine
 		{
 			_controls = new List<DrawnControl>();
 			_pressUsed = false;
+			if (Input.Fire1Down)
+			{
+				_pressedControl = null;
+			}
 			_origin = Vector2.zero;
 		}
 
@@ -182,6 +188,7 @@ namespace UnityEngine
 			_defaultSkin = new GUISkin();
 			_enabled = true;
 			_pressUsed = false;
+			_pressedControl = null;
 			_origin = Vector2.zero;
 			_nextControlName = null;
 			_focusedControl = null;
@@ -203,12 +210,22 @@ namespace UnityEngine
 
 		private static bool TakePress(DrawnControl control)
 		{
-			if (!control.Enabled || _pressUsed || !Input.Fire1Down || !control.Rect.Contains(Input.GuiMouse))
+			if (!PressBeganOn(control) || !control.Enabled || !Input.Fire1Up || !control.Rect.Contains(Input.GuiMouse))
 			{
 				return false;
 			}
-			_pressUsed = true;
+			_pressedControl = null;
 			return true;
+		}
+
+		private static bool PressBeganOn(DrawnControl control)
+		{
+			if (Input.Fire1Down && !_pressUsed && control.Enabled && control.Rect.Contains(Input.GuiMouse))
+			{
+				_pressUsed = true;
+				_pressedControl = control;
+			}
+			return !(_pressedControl is null) && _pressedControl.Kind == control.Kind && _pressedControl.Rect.Equals(control.Rect);
 		}
 
 		private static string Describe(string text, Texture image, GUIStyle style)

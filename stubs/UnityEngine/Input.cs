@@ -73,6 +73,11 @@ namespace UnityEngine
 			get { return _fire1 && !_lastFire1; }
 		}
 
+		internal static bool Fire1Up
+		{
+			get { return !_fire1 && _lastFire1; }
+		}
+
 		internal static bool Fire1
 		{
 			get { return _fire1; }
