@@ -14,7 +14,6 @@ namespace UnityEngine
 		private static GUISkin _skin;
 		private static GUISkin _defaultSkin = new GUISkin();
 		private static bool _enabled = true;
-		private static bool _pressUsed;
 		private static DrawnControl _pressedControl;	// the control the press began on, as drawn then
 		private static Vector2 _origin = Vector2.zero;
 		private static string _nextControlName;
@@ -73,7 +72,7 @@ namespace UnityEngine
 		public static bool RepeatButton(Rect position, string text, GUIStyle style)
 		{
 			DrawnControl control = Record("RepeatButton", position, Describe(text, null, style));
-			return PressBeganOn(control) && control.Enabled && Input.Fire1 && control.Rect.Contains(Input.GuiMouse);
+			return PressBeganOn(control) && control.Enabled && Input.GetButton("Fire1") && control.Rect.Contains(Input.GuiMouse);
 		}
 
 		public static bool Toggle(Rect position, bool value, string text)
@@ -159,8 +158,7 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			_controls = new List<DrawnControl>();
-			_pressUsed = false;
-			if (Input.Fire1Down)
+			if (Input.GetButtonDown("Fire1"))
 			{
 				_pressedControl = null;
 			}
@@ -187,7 +185,6 @@ namespace UnityEngine
 			_skin = null;
 			_defaultSkin = new GUISkin();
 			_enabled = true;
-			_pressUsed = false;
 			_pressedControl = null;
 			_origin = Vector2.zero;
 			_nextControlName = null;
@@ -210,7 +207,7 @@ namespace UnityEngine
 
 		private static bool TakePress(DrawnControl control)
 		{
-			if (!PressBeganOn(control) || !control.Enabled || !Input.Fire1Up || !control.Rect.Contains(Input.GuiMouse))
+			if (!PressBeganOn(control) || !control.Enabled || !Input.GetButtonUp("Fire1") || !control.Rect.Contains(Input.GuiMouse))
 			{
 				return false;
 			}
@@ -220,9 +217,9 @@ namespace UnityEngine
 
 		private static bool PressBeganOn(DrawnControl control)
 		{
-			if (Input.Fire1Down && !_pressUsed && control.Enabled && control.Rect.Contains(Input.GuiMouse))
+			// A new press clears it as the frame begins; the first enabled control under it takes it.
+			if (Input.GetButtonDown("Fire1") && _pressedControl is null && control.Enabled && control.Rect.Contains(Input.GuiMouse))
 			{
-				_pressUsed = true;
 				_pressedControl = control;
 			}
 			return !(_pressedControl is null) && _pressedControl.Kind == control.Kind && _pressedControl.Rect.Equals(control.Rect);

@@ -68,21 +68,6 @@ namespace UnityEngine
 			get { return _mouse - _lastMouse; }
 		}
 
-		internal static bool Fire1Down
-		{
-			get { return _fire1 && !_lastFire1; }
-		}
-
-		internal static bool Fire1Up
-		{
-			get { return !_fire1 && _lastFire1; }
-		}
-
-		internal static bool Fire1
-		{
-			get { return _fire1; }
-		}
-
 		internal static void SetMouse(float x, float y, bool fire1)
 		{
 			_hostX = x;
