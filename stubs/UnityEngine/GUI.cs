@@ -98,8 +98,10 @@ namespace UnityEngine
 		private static bool ToggleControl(Rect position, bool value, string description)
 		{
 			DrawnControl control = Record("Toggle", position, description);
-			control.Value = value;
-			return TakePress(control) ? !value : value;
+			if (TakePress(control))
+				value = !value;
+			control.Value = value;	// drawn as it returns, as Unity's repaint after the press draws it
+			return value;
 		}
 
 		// There is no keyboard: the text comes back unchanged.
