@@ -13,7 +13,7 @@ using UnityEngine;
 //   axis NAME VALUE                an input axis held for one frame (NAME may hold spaces: Mouse ScrollWheel)
 //   wait SECONDS                   SECONDS / 0.02 frames
 //   screen                         the loaded scene and every control drawn in the last frame
-//   # comment, blank lines         ignored
+//   # comment, blank lines         ignored (a comment may stand on its own line or after a command)
 // Coordinates are screen pixels from the top left (320 x 480), as the GUI rects.
 // The game's log (Debug.Log, Console) goes to the same output as it happens.
 public static class ScriptRunner
@@ -39,8 +39,9 @@ public static class ScriptRunner
 			foreach (var raw in lines)
 			{
 				lineNumber++;
-				var line = raw.Trim();
-				if (line.Length == 0 || line.StartsWith("#"))
+				int comment = raw.IndexOf('#');
+				var line = (comment < 0 ? raw : raw.Substring(0, comment)).Trim();
+				if (line.Length == 0)
 					continue;
 				output.WriteLine("> " + line);
 				try
