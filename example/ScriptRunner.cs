@@ -9,7 +9,7 @@ using UnityEngine;
 // Runs an input script against the game, one command a line:
 //   click X Y                      Fire1 down at X,Y for one frame, then up for one frame
 //   drag X1 Y1 X2 Y2 [FRAMES]      Fire1 down at X1,Y1, moved to X2,Y2 over FRAMES frames (default 10), then up
-//   drag X1 Y1 X2 Y2 FRAMES BUTTON the same with BUTTON (e.g. Fire2) held instead of Fire1
+//   drag X1 Y1 X2 Y2 FRAMES BUTTON the mouse at X1,Y1, then BUTTON (e.g. Fire2) held over the moves to X2,Y2, then up
 //   axis NAME VALUE                an input axis held for one frame (NAME may hold spaces: Mouse ScrollWheel)
 //   wait SECONDS                   SECONDS / 0.02 frames
 //   screen                         the loaded scene and every control drawn in the last frame
@@ -85,7 +85,11 @@ public static class ScriptRunner
 				string button = words.Length > 6 ? words[6] : "Fire1";
 				if (frames < 1)
 					frames = 1;
-				Press(x1, y1, button);
+				// the hand is at the first point before another button goes down: that press is no move
+				if (button == "Fire1")
+					Press(x1, y1, button);
+				else
+					Host.SetMouse(x1, y1, false);
 				Step();
 				for (int i = 1; i <= frames; i++)
 				{
