@@ -86,10 +86,7 @@ public static class ScriptRunner
 				if (frames < 1)
 					frames = 1;
 				// the hand is at the first point before another button goes down: that press is no move
-				if (button == "Fire1")
-					Press(x1, y1, button);
-				else
-					Host.SetMouse(x1, y1, false);
+				Host.SetMouse(x1, y1, button == "Fire1");
 				Step();
 				for (int i = 1; i <= frames; i++)
 				{
