@@ -118,6 +118,21 @@ public class RuleTests
 		}
 	}
 
+	[Fact]
+	public void BestMatchIsTheShotWithTheHighestQuality()
+	{
+		GameStateController match = Game.Match();
+		var gestures = new GestureManager(match.ShotManager.ShotProfiles);
+		// drawn right: the drives listed before the square cut meet two of its three rules
+		foreach (float x in new[] { 40f, 120f, 200f })
+		{
+			Host.SetMouse(x, 400f, true);
+			Host.Step();
+			gestures.Update();
+		}
+		Assert.Equal("Square Cut", gestures.GetBestMatch().Name);
+	}
+
 	// ---- shots ----
 
 	[Theory]

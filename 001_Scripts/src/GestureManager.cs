@@ -283,7 +283,16 @@ public class GestureManager
 			return null;
 		}
 		
-		return ((GestureMatch)list[0]).Gesture;
+		GestureMatch best = (GestureMatch)list[0];
+		foreach (GestureMatch match in list)
+		{
+			if (match.Quality > best.Quality)
+			{
+				best = match;
+			}
+		}
+		
+		return best.Gesture;
 	}
 	
 	public ArrayList GetMatchList()

@@ -70,6 +70,11 @@ public class RunnerController : MonoBehaviour
 	{
 		_runner0 = Objects.Batter.GetComponent("RunnerController") as RunnerController;
 		_runner0._runnerID = 0;
+		if(_runner0 != this)
+		{
+			_runner1 = this;
+			_runnerID = 1;
+		}
 	}
 	
 	// Update is called once per frame

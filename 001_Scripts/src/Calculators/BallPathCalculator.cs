@@ -56,6 +56,7 @@ public class BallPathCalculator
 		
 		while(true)
 		{
+			Vector3 lastPosition = ballPosition;
 			ballPosition += ballVelocity;
 			
 			ballVelocity += gravity;
@@ -83,7 +84,7 @@ public class BallPathCalculator
 			{
 				// Detect wicket hit
 				if(path.HitsWickets == false &&
-					BallIsHittingBatterWicket(ballPosition - ballVelocity, ballPosition, out hitPoint) == true)
+					BallIsHittingBatterWicket(lastPosition, ballPosition, out hitPoint) == true)
 				{
 					ballPosition = hitPoint;
 					path.HitsWickets = true;
@@ -93,7 +94,7 @@ public class BallPathCalculator
 				}
 				
 				if(path.HitsWickets == false &&
-					BallIsHittingBowlerWicket(ballPosition - ballVelocity, ballPosition, out hitPoint) == true)
+					BallIsHittingBowlerWicket(lastPosition, ballPosition, out hitPoint) == true)
 				{
 					ballPosition = hitPoint;
 					path.HitsWickets = true;

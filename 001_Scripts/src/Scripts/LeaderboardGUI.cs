@@ -194,6 +194,7 @@ public class LeaderboardGUI : MonoBehaviour {
 
     LeaderboardOvers DrawTabButtons() {
         int tabSelected = -1;
+        bool guiEnabled = GUI.enabled;
 
         for (int i = 0; i < TABS; i++) {
             if ((int)_overs == i) {
@@ -203,7 +204,7 @@ public class LeaderboardGUI : MonoBehaviour {
             if (SFGUI.Button(_tabRect[i], _tabHeaders[i])) {
                 tabSelected = i;
             }
-            GUI.enabled = true;
+            GUI.enabled = guiEnabled;
         }
 
         return (LeaderboardOvers)tabSelected;

@@ -52,19 +52,19 @@ public class FeedbackController : MonoBehaviour{
 			{
 				if(deviation.y < -1)
 				{
-					_feedback = "The " + shotName + " is too high for a " + deliveryType;
+					_feedback += "The " + shotName + " is too high for a " + deliveryType;
 				}
 				else if(deviation.y > 1)
 				{
-					_feedback = "The " + shotName + " is too low for a " + deliveryType;
+					_feedback += "The " + shotName + " is too low for a " + deliveryType;
 				}
 				else if(deviation.z < 0)
 				{
-					_feedback = "The " + shotName + " is too early";
+					_feedback += "The " + shotName + " is too early";
 				}
 				else if(deviation.z > 0)
 				{
-					_feedback = "The " + shotName + " is too late";
+					_feedback += "The " + shotName + " is too late";
 				}
 			}
 			else

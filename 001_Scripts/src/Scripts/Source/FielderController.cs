@@ -68,10 +68,10 @@ public class FielderController : MonoBehaviour {
 				{
 					currentAction.Stop(this);
 					_actions.RemoveAt(0);
-					if(currentAction != _lastAction)
+					if(nextAction != _lastAction)
 					{
-						currentAction.Begin(this);
-						_lastAction = currentAction;
+						nextAction.Begin(this);
+						_lastAction = nextAction;
 					}
 				}
 			}
