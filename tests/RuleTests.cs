@@ -374,8 +374,8 @@ public class RuleTests
 		StatsLogger.Instance.IncrementStat(StatsType.Out, (int)OutType.Caught, 1);
 		int seen = _server.Requests.Length;
 		StatsLogger.Instance.Upload(42, 3);
-		Game.Answered(() => Game.Stats.Count == 0);
-		Assert.Contains("POST iphone/StatsLogger.asmx/LogStats -> OK", _server.Requests.Substring(seen));
+		Game.Answered(() => _server.Requests.Substring(seen).Contains("POST iphone/StatsLogger.asmx/LogStats -> OK"));
+		Assert.Empty(Game.Stats);
 	}
 
 	// ---- create profile checks ----

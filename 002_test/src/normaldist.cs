@@ -20,7 +20,7 @@ public class NormalDist {
 		// Normal distribution approximation
 		// Using Box Muller method
 		
-		float u1 = Random.Range(0, 1.0f);
+		float u1 = Random.Range(float.Epsilon, 1.0f);
 		float u2 = Random.Range(0, 1.0f);
 		
 		// First of pair

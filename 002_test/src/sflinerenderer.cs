@@ -84,11 +84,13 @@ public partial class SFLineRenderer : MonoBehaviour {
 		if (_points == null) return;
 		
 		for (int i = 0; i < _points.Length; i ++) {
-			_radii[i] = start + (float)i / (_points.Length-1) * (end - start);
+			_radii[i] = start + (float)i / Mathf.Max(1, _points.Length-1) * (end - start);
 		}
+		_isDirty = true;
 	}
 	public void SetWidth(int index, float width) {
 		_radii[index] = width;
+		_isDirty = true;
 	}
 	
 	public void SetPosition(int index, Vector3 position) {
@@ -97,6 +99,7 @@ public partial class SFLineRenderer : MonoBehaviour {
 	
 	public void SetColor(int index, Color color) {
 		_colors[index] = color;
+		_isDirty = true;
 	}
 	
 }

@@ -85,7 +85,10 @@ public class StatsLogger {
 		
 		WebManager web = ComponentFinder.Find("WebManager", "WebManager") as WebManager;
 		
-		web.InvokeURL("iphone/StatsLogger.asmx/LogStats", form, new WebAsyncCallback(StatsLoggerCallback), null);
+		// stats logged from now on wait for the next upload
+		ArrayList sent = _statsList;
+		_statsList = new ArrayList();
+		web.InvokeURL("iphone/StatsLogger.asmx/LogStats", form, new WebAsyncCallback(StatsLoggerCallback), sent);
 	}
 	
 	public void UploadResult(long userId, int gameTypeId, int runs, int wickets) {
@@ -117,8 +120,10 @@ public class StatsLogger {
 	private void StatsLoggerCallback(WWW www, object obj) {
 		if (www != null && www.error == null && www.data == "OK") {
 			// Success!!
-			_statsList.Clear();
-		} 
+		} else {
+			// not taken: sent again with the next upload
+			_statsList.InsertRange(0, (ArrayList)obj);
+		}
 	}
 	
 	private struct StatInfo {

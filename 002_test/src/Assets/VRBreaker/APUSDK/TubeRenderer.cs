@@ -82,7 +82,7 @@ public partial class TubeRenderer : MonoBehaviour
 		{
 			return true;
 		}
-		if (_isDirty)
+		if (_isDirty || _dirtyColors)
 		{
 			return true;
 		}
@@ -176,7 +176,7 @@ public partial class TubeRenderer : MonoBehaviour
 		{
 			for (int i = 0; i < _points.Length; i++)
 			{
-				_radii[i] = start + (float)i / (float)(_points.Length - 1) * (end - start);
+				_radii[i] = start + (float)i / (float)Mathf.Max(1, _points.Length - 1) * (end - start);
 			}
 			UpdateCache();
 		}
@@ -185,6 +185,7 @@ public partial class TubeRenderer : MonoBehaviour
 	public void SetWidth(int index, float width)
 	{
 		_radii[index] = width;
+		_isDirty = true;
 	}
 
 	public void SetPosition(int index, Vector3 position)
