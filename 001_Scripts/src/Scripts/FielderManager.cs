@@ -128,7 +128,7 @@ public class FielderManager : MonoBehaviour
 			Vector3 position;
             BallPathSample sample = path.GetSample(i);
 			position = sample.Position;
-			if (position.y < 30f && path.GetSample(i).Timestamp > WICKET_KEEPER_CATCH_TIME)
+			if (position.y < FieldingSimulator.MAX_CATCH_HEIGHT && path.GetSample(i).Timestamp > WICKET_KEEPER_CATCH_TIME)
 			{
 				position[1] = fielderController.Transform.position.y;
 				fielderController.Transform.position = position;

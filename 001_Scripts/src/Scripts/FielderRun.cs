@@ -12,8 +12,8 @@ public class FielderRun : IFielderAction
 		_to = to;
 		_startTime = startTime;
 		_speedModifier = speedModifier;
-		float width = 608.83f;
-		float height = 720.5255f;
+		float width = 0.5f * FieldingSimulator.FIELD_WIDTH;
+		float height = 0.5f * FieldingSimulator.FIELD_HEIGHT;
 		Vector3 dir = _to;
 		dir[0] /= width;
 		dir[2] /= height;

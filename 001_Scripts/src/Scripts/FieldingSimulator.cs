@@ -129,7 +129,7 @@ public class FieldingSimulator
 	private void RunWicketKeeperToWickets()
 	{
 		ArrayList wicketKeeperActions = this._fielderActions[0];
-		Vector3 to = new Vector3(0f, 0f, 110f);
+		Vector3 to = WICKET_POSITION;
 		wicketKeeperActions.Add(new FielderRun(to, this._endTime + 0.01f, this._fielderSpeedModifier, false));
 	}
 
@@ -245,14 +245,14 @@ public class FieldingSimulator
 	{
 		this._fielderActions[index].Add(new FielderCatch(ballPos.y, catchTime, true));
 		this._result.IsCaughtOnFull = true;
-		this._fielderActions[index].Add(new FielderIdle(catchTime + 0.8f, true));
+		this._fielderActions[index].Add(new FielderIdle(catchTime + FielderCatch.CATCH_ANIMATION_TIME, true));
 		EndSimulation(catchTime);
 	}
 
 	private void ProcessCaughtOnBounce(FieldingSimulator.PotentialCatch potentialCatch, int index, ref Vector3 ballPos, FielderStats fielderStats, float catchTime, float catchRollOff)
 	{
 		this._fielderActions[index].Add(new FielderCatch(ballPos.y, catchTime, true));
-		float catchDelay = 0.8f;
+		float catchDelay = FielderCatch.CATCH_ANIMATION_TIME;
 		if (catchRollOff < 0f)
 		{
 			catchDelay += 0.5f;
@@ -263,7 +263,7 @@ public class FieldingSimulator
 		}
 		this._totalBallPath.AddSample(potentialCatch.CatchPosition, Vector3.zero, catchTime + catchDelay, Vector3.zero);
 		Vector3 catchPosition = potentialCatch.CatchPosition;
-		Vector3 throwPosition = catchPosition + new Vector3(0f, 16f, 0f);
+		Vector3 throwPosition = catchPosition + FIELDER_CATCH_DISPLACEMENT;
 		Vector3 target = Vector3.zero;
 		if (throwPosition.z > 0f)
 		{
@@ -273,7 +273,7 @@ public class FieldingSimulator
 			}
 			else
 			{
-				target = new Vector3(0f, 10f, 110f);
+				target = new Vector3(0f, IDEAL_CATCH_HEIGHT, 110f);
 				this._throwingToWkOrBowler = true;
 			}
 		}
@@ -283,30 +283,29 @@ public class FieldingSimulator
 		}
 		else
 		{
-			target = new Vector3(0f, 10f, -110f);
+			target = new Vector3(0f, IDEAL_CATCH_HEIGHT, -110f);
 			this._throwingToWkOrBowler = true;
 		}
 		Vector3 offset = throwPosition - target;
 		float distance = offset.magnitude;
-		if (distance <= 60f)
+		if (distance <= MAX_RUN_AND_STUMP_DISTANCE)
 		{
 			float stumpTime = catchDelay + catchTime;
-			if (distance > 15f)
+			if (distance > MAX_STUMPING_DISTANCE)
 			{
 				Vector3 runStart = potentialCatch.CatchPosition;
 				Vector3 runOffset = this.GetXZComponent(target) - this.GetXZComponent(potentialCatch.CatchPosition);
 				runOffset.Normalize();
-				runOffset *= distance - 15f;
+				runOffset *= distance - MAX_STUMPING_DISTANCE;
 				float runDistance = runOffset.magnitude;
 				float runTime = runDistance / (fielderStats.RunningSpeed * this._fielderSpeedModifier);
 				this._fielderActions[index].Add(new FielderRun(runStart + runOffset, stumpTime, this._fielderSpeedModifier, true));
 				stumpTime += runTime;
 				this._totalBallPath.AddSample(runStart + runOffset, Vector3.zero, stumpTime, Vector3.zero);
 			}
-			float time = stumpTime + 0.4f;
 			this._fielderActions[index].Add(new FielderStump(target, stumpTime));
-			this._fielderActions[index].Add(new FielderIdle(stumpTime + 0.4f, true));
-			this.EndSimulation(time);
+			this._fielderActions[index].Add(new FielderIdle(stumpTime + FielderStump.STUMP_ANIMATION_LENGTH, true));
+			this.EndSimulation(stumpTime + FielderStump.STUMP_ANIMATION_LENGTH);
 		}
 		else
 		{
@@ -321,9 +320,9 @@ public class FieldingSimulator
 			Vector3 initialVelocity = this._bpc.CalculateStartingVelocity(throwPosition, target, throwSpeed);
 			this._nextBallPath = this._bpc.Calculate(throwPosition, initialVelocity, Vector3.zero);
 			float throwTime = catchTime + 0.8f + catchDelay;
-			this._fielderActions[index].Add(new FielderThrowWindUp(target, throwTime - 0.5f));
+			this._fielderActions[index].Add(new FielderThrowWindUp(target, throwTime - FielderThrowWindUp.THROW_ANIMATION_WIND_UP));
 			this._fielderActions[index].Add(new FielderThrowWindDown(target, throwTime));
-			this._fielderActions[index].Add(new FielderIdle(throwTime + 0.3f, false));
+			this._fielderActions[index].Add(new FielderIdle(throwTime + FielderThrowWindDown.THROW_ANIMATION_WIND_DOWN, false));
 			this._endTime = throwTime;
 		}
 	}
@@ -331,7 +330,7 @@ public class FieldingSimulator
 	private bool WicketKeeperCanMakeIt(float time)
 	{
 		Vector3 position = this._position[0];
-		Vector3 wicket = new Vector3(0f, 0f, 110f);
+		Vector3 wicket = WICKET_POSITION;
 		float distance = (position - wicket).magnitude;
 		float speed = (this._fielders[0] as FielderStats).RunningSpeed * this._fielderSpeedModifier;
 		return distance / speed < time;
@@ -351,7 +350,7 @@ public class FieldingSimulator
 		this._fielderActions[index].Add(new FielderCatch(ballPos.y, catchTime, false));
 		this._nextBallPath = this._bpc.Calculate(ballPos, velocity, spin);
 		this._endTime = catchTime;
-		this._fielderActions[index].Add(new FielderIdle(catchTime + 0.8f, false));
+		this._fielderActions[index].Add(new FielderIdle(catchTime + FielderCatch.CATCH_ANIMATION_TIME, false));
 	}
 
 	private void ProcessDeflection(int index, float catchTime, ref Vector3 ballPos, ref Vector3 velocity)
@@ -361,7 +360,7 @@ public class FieldingSimulator
 		deflection *= 2f;
 		this._nextBallPath = this._bpc.Calculate(ballPos, velocity + deflection, Vector3.zero);
 		this._endTime = catchTime;
-		StopAllFielders(catchTime + 0.8f);
+		StopAllFielders(catchTime + FielderCatch.CATCH_ANIMATION_TIME);
 	}
 
 	private bool IsWicketKeeper(int index)
@@ -377,9 +376,8 @@ public class FieldingSimulator
 	private void EndSimulation(float time)
 	{
 		Console.Instance.AddMessage("Ending fSim proc @ " + time);
-		float endTime = time;
-		this._endTime = endTime;
-		this._result.TimeToWicket = endTime;
+		this._endTime = time;
+		this._result.TimeToWicket = time;
 		this._isComplete = true;
 	}
 
@@ -419,7 +417,7 @@ public class FieldingSimulator
 			{
 				time += Time.fixedDeltaTime;
 			}
-			if (ballPosition.y <= 30f)
+			if (ballPosition.y <= MAX_CATCH_HEIGHT)
 			{
 				ArrayList candidates = new ArrayList();
 				for (int k = 0; k < this._fielders.Count; k++)
@@ -428,7 +426,7 @@ public class FieldingSimulator
 					if (!(time < fielderStats.ReactionTime) && !this._alreadyCaught[k])
 					{
 						float runTime = time - fielderStats.ReactionTime;
-						float reach = 0f + runTime * fielderStats.RunningSpeed * this._fielderSpeedModifier;
+						float reach = INITIAL_CATCH_DISTANCE + runTime * fielderStats.RunningSpeed * this._fielderSpeedModifier;
 						bool atWickets = false;
 						if (this.IsBowler(k))
 						{
@@ -443,7 +441,7 @@ public class FieldingSimulator
 						if (this.IsWicketKeeper(k))
 						{
 							Vector3 position2 = this._position[k];
-							Vector3 wicket2 = new Vector3(0f, 0f, 110f);
+							Vector3 wicket2 = WICKET_POSITION;
 							Vector3 offset2 = position2 - wicket2;
 							if (offset2.magnitude < 5f)
 							{
@@ -456,8 +454,7 @@ public class FieldingSimulator
 						}
 						Vector3 toFielder = this._position[k] - ballPosition;
 						Vector3 groundOffset = this.GetXZComponent(toFielder);
-						float sqrMagnitude = groundOffset.sqrMagnitude;
-						if (sqrMagnitude < reach * reach)
+						if (groundOffset.sqrMagnitude < reach * reach)
 						{
 							Vector3 catchPosition = ballPosition;
 							catchPosition[1] = fielderStats.StartPosition[1];
@@ -490,11 +487,11 @@ public class FieldingSimulator
 
 	private float CalculateCatchRollOff(float time, float groundSpeed, Vector3 ballPos, Vector3 fielderPos, PlayerStats stats)
 	{
-		float speedPenalty = groundSpeed * -0.05f;
+		float speedPenalty = groundSpeed * GROUND_SPEED_MODIFIER;
 		Vector3 displacement = this.CalculateCatchDisplacement(ballPos, fielderPos);
-		float catchZone = 2.5f + -0.05f * displacement.magnitude;
+		float catchZone = MAX_CATCH_ZONE_MODIFIER + CATCH_ZONE_MODIFIER_GRADIENT * displacement.magnitude;
 		float rollOff = 0f;
-		if (time < 1.5f)
+		if (time < IN_FIELD_FLIGHT_TIME)
 		{
 			rollOff += stats.Reflexes + stats.Catching;
 		}
@@ -514,8 +511,7 @@ public class FieldingSimulator
 
 	private Vector3 GetXZComponent(Vector3 vector)
 	{
-		Vector3 result = new Vector3(vector.x, 0f, vector.z);
-		return result;
+		return new Vector3(vector.x, 0f, vector.z);
 	}
 
 	private void StopAllFielders(float time)
@@ -528,8 +524,8 @@ public class FieldingSimulator
 
 	public static bool PastBoundary(Vector3 ballPos)
 	{
-		float width = 608.83f;
-		float height = 720.5255f;
+		float width = 0.5f * FIELD_WIDTH;
+		float height = 0.5f * FIELD_HEIGHT;
 		ballPos = new Vector3(ballPos.x / width, 0f, ballPos.z / height);
 		return ballPos.sqrMagnitude > 1f;
 	}

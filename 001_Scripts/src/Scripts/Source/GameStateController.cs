@@ -470,7 +470,7 @@ public class GameStateController : MonoBehaviour {
 			return;
 		
 		ArrayList messageList = new ArrayList();
-		messageList.Capacity = 11;
+		messageList.Capacity = FielderManager.nFielders;
 		
 		//need to know whereabouts fielders are at the time of the shot
 		FielderManager fielderManager = FielderManager.Instance;
