@@ -107,9 +107,9 @@ public class AngleRule : ToleranceRule
 		float dx = end.x - start.x;
 		float dy = end.y - start.y;
 		
-		float angle = (float)Mathf.Atan2(dy, dx);	// this is in radians
+		float angle = Mathf.Atan2(dy, dx);	// this is in radians
 		
-		float difference = (float)Mathf.Acos(Mathf.Cos(angle - _value));
+		float difference = Mathf.Acos(Mathf.Cos(angle - _value));
 		
 		return difference;
 	}

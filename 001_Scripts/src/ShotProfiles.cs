@@ -105,7 +105,7 @@ public class ShotProfile
 			
 			float power = _earlyPower + s*(_perfectPower - _earlyPower);
 			
-			return (power * ((Quaternion)dir * Vector3.forward));
+			return (power * (dir * Vector3.forward));
 		}
 		else if (timing <= _lateTiming)
 		{
@@ -115,7 +115,7 @@ public class ShotProfile
 			
 			float power = _perfectPower + s*(_latePower - _perfectPower);
 			
-			return (power * ((Quaternion)dir * Vector3.forward));
+			return (power * (dir * Vector3.forward));
 		}
 		else
 		{

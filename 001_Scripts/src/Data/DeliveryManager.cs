@@ -97,7 +97,7 @@ public class DeliveryManager
 	
 	public DeliveryProfile GetRandomPaceProfile()
 	{
-		int i = (int)Random.Range(0.0f, (float)_paceDeliveryProfiles.Count);
+		int i = (int)Random.Range(0.0f, _paceDeliveryProfiles.Count);
 		if(i >= _paceDeliveryProfiles.Count)
 		{
 			i = (_paceDeliveryProfiles.Count - 1);
@@ -107,7 +107,7 @@ public class DeliveryManager
 
 	public DeliveryProfile GetRandomSpinProfile()
 	{
-		int i = (int)Random.Range(0.0f, (float)_spinDeliveryProfiles.Count);
+		int i = (int)Random.Range(0.0f, _spinDeliveryProfiles.Count);
 		if(i >= _spinDeliveryProfiles.Count)
 		{
 			i = (_spinDeliveryProfiles.Count - 1);

@@ -16,7 +16,7 @@ public class FieldSetup {
 		for(int i = 0; i < 10; ++i)
 		{	
 			
-			_positions.Add(new Vector3(300.0f * Mathf.Cos((float)i * 0.6282f), 0.0f, (80.0f + 300.0f * Mathf.Sin((float)i * 0.6282f))));
+			_positions.Add(new Vector3(300.0f * Mathf.Cos(i * 0.6282f), 0.0f, (80.0f + 300.0f * Mathf.Sin(i * 0.6282f))));
 			_rotations.Add(Quaternion.identity);
 		}
 	}

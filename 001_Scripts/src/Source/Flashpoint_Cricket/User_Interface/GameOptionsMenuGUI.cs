@@ -26,8 +26,8 @@ public class GameOptionsMenuGUI: MonoBehaviour
 		
 		_minNextClick = Time.time;
 		
-		_effectsVolumeControl = (float) _gameManager.EffectsVolumeSelection;
-		_musicVolumeControl = (float) _gameManager.MusicVolumeSelection;
+		_effectsVolumeControl = _gameManager.EffectsVolumeSelection;
+		_musicVolumeControl = _gameManager.MusicVolumeSelection;
 	}
 	
 	void OnGUI ()

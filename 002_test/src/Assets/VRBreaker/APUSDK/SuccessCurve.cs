@@ -22,7 +22,7 @@ public class SuccessCurve
 	{
 		float value = normalCurve.GetValue(x);
 		value *= _heightMultiplier;
-		value *= normalCurve.Sigma * Mathf.Sqrt(2f * (float)Mathf.PI);
+		value *= normalCurve.Sigma * Mathf.Sqrt(2f * Mathf.PI);
 		return value;
 	}
 

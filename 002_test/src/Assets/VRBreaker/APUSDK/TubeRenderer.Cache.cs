@@ -18,7 +18,7 @@ public partial class TubeRenderer
 		{
 			for (int j = 0; j < _segments; j++)
 			{
-				_uvs[i * _segments + j] = new Vector2((float)j / (float)_segments, (float)i / (float)Mathf.Max(1, num - 1));
+				_uvs[i * _segments + j] = new Vector2((float)j / _segments, (float)i / Mathf.Max(1, num - 1));
 				_vertColors[i * _segments + j] = _colors[i];
 			}
 		}
@@ -32,7 +32,7 @@ public partial class TubeRenderer
 		Vector3[] verts = new Vector3[segments];
 		for (int j = 0; j < segments; j++)
 		{
-			float angle = 2f * Mathf.PI * (float)j / (float)segments;
+			float angle = 2f * Mathf.PI * j / segments;
 			verts[j] = new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0f);
 		}
 		return verts;

@@ -176,7 +176,7 @@ public partial class TubeRenderer : MonoBehaviour
 		{
 			for (int i = 0; i < _points.Length; i++)
 			{
-				_radii[i] = start + (float)i / (float)Mathf.Max(1, _points.Length - 1) * (end - start);
+				_radii[i] = start + (float)i / Mathf.Max(1, _points.Length - 1) * (end - start);
 			}
 			UpdateCache();
 		}
