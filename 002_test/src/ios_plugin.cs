@@ -6,12 +6,12 @@ public static class iPhoneUtils
 	{
 		get
 		{
-			string text = Application.dataPath;
+			string path = Application.dataPath;
 			if (!Application.isEditor)
 			{
-				text = text.Substring(0, text.Length - 4) + "Documents";
+				path = path.Substring(0, path.Length - 4) + "Documents";
 			}
-			return text;
+			return path;
 		}
 	}
 }

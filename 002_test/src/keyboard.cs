@@ -112,8 +112,8 @@ public class Keyboard : MonoBehaviour {
 			x -= width / 2;
 			y -= height / 2;
 
-			Rect dsn = new Rect(x, y, width, height);
-			GUI.Button(dsn, _mouseOverLabel, GUI.skin.GetStyle("keyboardButton24"));
+			Rect labelRect = new Rect(x, y, width, height);
+			GUI.Button(labelRect, _mouseOverLabel, GUI.skin.GetStyle("keyboardButton24"));
 		}
 	}
 	

@@ -50,14 +50,14 @@ public class LoadLevel : MonoBehaviour {
 		GUI.skin = Skin;
 		int tip = Random.Range(0, tips.Length);
 		
-		Rect r = new Rect(32, 32, 256, 256);
-		GUI.DrawTexture(r, Backdrop);
+		Rect backdropRect = new Rect(32, 32, 256, 256);
+		GUI.DrawTexture(backdropRect, Backdrop);
 		
-		Rect r3 = new Rect(10, 320, 300, 60);
-		GUI.Label(r3, tips[tip], Skin.GetStyle("centredlabel12"));
+		Rect tipRect = new Rect(10, 320, 300, 60);
+		GUI.Label(tipRect, tips[tip], Skin.GetStyle("centredlabel12"));
 
-		Rect r2 = new Rect(10, 400, 300, 60);
-		GUI.Label(r2, "Loading...", Skin.GetStyle("centredlabel12"));
+		Rect loadingRect = new Rect(10, 400, 300, 60);
+		GUI.Label(loadingRect, "Loading...", Skin.GetStyle("centredlabel12"));
 
 		Application.LoadLevel(_nextLevelName);
 	}

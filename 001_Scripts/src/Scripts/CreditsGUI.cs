@@ -38,8 +38,8 @@ public class CreditsGUI : MonoBehaviour {
         for (int i = 0; i < LINES_PER_PAGE; i++) {
             string credit = _credits[_baseLine + i];
             if (credit[0] == '*') {
-                Rect titleRect2 = new Rect(25, controlHeight, 270, 25);
-                GUI.Label(titleRect2, credit.Substring(1), GUI.skin.GetStyle("credittitle"));
+                Rect creditTitleRect = new Rect(25, controlHeight, 270, 25);
+                GUI.Label(creditTitleRect, credit.Substring(1), GUI.skin.GetStyle("credittitle"));
             } else {
                 Rect lineRect = new Rect(25, controlHeight, 270, 25);
                 GUI.Label(lineRect, credit, GUI.skin.GetStyle("creditline"));

@@ -440,10 +440,10 @@ public class FieldingSimulator
 						}
 						if (this.IsWicketKeeper(k))
 						{
-							Vector3 position2 = this._position[k];
-							Vector3 wicket2 = WICKET_POSITION;
-							Vector3 offset2 = position2 - wicket2;
-							if (offset2.magnitude < 5f)
+							Vector3 position = this._position[k];
+							Vector3 wicket = WICKET_POSITION;
+							Vector3 offset = position - wicket;
+							if (offset.magnitude < 5f)
 							{
 								atWickets = true;
 							}

@@ -62,8 +62,8 @@ public class InstructionsGUI : MonoBehaviour {
         GUI.Label(titleRect, title, GUI.skin.GetStyle("centredlabel12"));
         Rect backdropRect = new Rect(25f, 35f, 270f, 415f);
         GUI.Box(backdropRect, string.Empty);
-        Rect rect2 = new Rect(20f, 45f, 280f, 20f);
-        GUI.Label(rect2, "Drag and Swing", GUI.skin.customStyles[6]);
+        Rect headingRect = new Rect(20f, 45f, 280f, 20f);
+        GUI.Label(headingRect, "Drag and Swing", GUI.skin.customStyles[6]);
         Rect bottomMenuRect = new Rect(0f, 450f, 320f, 30f);
         GUI.Label(bottomMenuRect, string.Empty, GUI.skin.GetStyle("bottommenubar"));
 

@@ -23,11 +23,11 @@ public class BallHitState : GameState {
 		_fieldingSimulator = GameStateController.Instance.FieldingSimulator;
 		
 		_ballPath = _fieldingSimulator.BallPath;
-		float values;
+		float volume;
 		BallPathSample sample = _ballPath.GetSample(_ballPath.Count - 1);
-		values = sample.Position.magnitude * 0.001f;
+		volume = sample.Position.magnitude * 0.001f;
 		
-		AudioClips.Instance.Audio.PlayOneShot(AudioClips.Instance.CrowdCheer, values * GameManager.Instance.EffectsVolume);
+		AudioClips.Instance.Audio.PlayOneShot(AudioClips.Instance.CrowdCheer, volume * GameManager.Instance.EffectsVolume);
 		
 		_shotHitStartTime = Time.time;
 		

@@ -92,10 +92,10 @@ public class FielderController : MonoBehaviour {
 			{
 				return child;
 			}
-			Transform outofFound = FindChildRecursive(child, goal);
-			if(outofFound != null)
+			Transform found = FindChildRecursive(child, goal);
+			if(found != null)
 			{
-				return outofFound;
+				return found;
 			}
 		}
 		return null;

@@ -33,7 +33,7 @@ public class RunInState : GameState
 		TubeRenderer fpsTubeRenderer = ballPath.GetComponent( "TubeRenderer" ) as TubeRenderer;
 		for (int i=0; i<fpsTubeRenderer.Points.Length; i++)
 		{
-			Vector3 tf = fpsTubeRenderer.Points[i];
+			Vector3 point = fpsTubeRenderer.Points[i];
 			float batterZ = Objects.Batter.transform.position.z-10;
 			
 			Color preColour = new Color(1.0f,1.0f,1.0f,0.15f);
@@ -41,12 +41,12 @@ public class RunInState : GameState
 			Color postColour = preColour;
 			postColour.a = 0;
 			
-			if (tf.z < batterZ-Physics.UnitsPerMeter*3)
+			if (point.z < batterZ-Physics.UnitsPerMeter*3)
 				fpsTubeRenderer.SetColor(i, preColour);
-			else if (tf.z < batterZ)
-				fpsTubeRenderer.SetColor(i, Color.Lerp(preColour, inColour, (tf.z-(batterZ-Physics.UnitsPerMeter*3))/(Physics.UnitsPerMeter*3)) );
-			else if (tf.z < batterZ+Physics.UnitsPerMeter*4)
-				fpsTubeRenderer.SetColor(i, Color.Lerp(inColour, postColour, (tf.z - batterZ)/(Physics.UnitsPerMeter*4)));
+			else if (point.z < batterZ)
+				fpsTubeRenderer.SetColor(i, Color.Lerp(preColour, inColour, (point.z-(batterZ-Physics.UnitsPerMeter*3))/(Physics.UnitsPerMeter*3)) );
+			else if (point.z < batterZ+Physics.UnitsPerMeter*4)
+				fpsTubeRenderer.SetColor(i, Color.Lerp(inColour, postColour, (point.z - batterZ)/(Physics.UnitsPerMeter*4)));
 			else 
 				fpsTubeRenderer.SetColor( i, postColour);
 			

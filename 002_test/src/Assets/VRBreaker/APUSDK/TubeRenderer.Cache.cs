@@ -10,19 +10,19 @@ public partial class TubeRenderer
 		{
 			return;
 		}
-		int num = _points.Length;
-		_vertices = new Vector3[num * _segments];
-		_uvs = new Vector2[num * _segments];
-		_vertColors = new Color[num * _segments];
-		for (int i = 0; i < num; i++)
+		int count = _points.Length;
+		_vertices = new Vector3[count * _segments];
+		_uvs = new Vector2[count * _segments];
+		_vertColors = new Color[count * _segments];
+		for (int i = 0; i < count; i++)
 		{
 			for (int j = 0; j < _segments; j++)
 			{
-				_uvs[i * _segments + j] = new Vector2((float)j / _segments, (float)i / Mathf.Max(1, num - 1));
+				_uvs[i * _segments + j] = new Vector2((float)j / _segments, (float)i / Mathf.Max(1, count - 1));
 				_vertColors[i * _segments + j] = _colors[i];
 			}
 		}
-		_triangles = TubeTriangles(num, _segments);
+		_triangles = TubeTriangles(count, _segments);
 		_isDirty = true;
 	}
 

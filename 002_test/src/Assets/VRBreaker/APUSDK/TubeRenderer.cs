@@ -86,9 +86,9 @@ public partial class TubeRenderer : MonoBehaviour
 		{
 			return true;
 		}
-		for (int num = 0; num < _points.Length; num++)
+		for (int i = 0; i < _points.Length; i++)
 		{
-			if (_lastPoints[num] != _points[num])
+			if (_lastPoints[i] != _points[i])
 			{
 				return true;
 			}
@@ -98,19 +98,19 @@ public partial class TubeRenderer : MonoBehaviour
 
 	private void RebuildMesh()
 	{
-		int num = _points.Length;
+		int count = _points.Length;
 		if (_dirtyColors)
 		{
 			UpdateCache();
 		}
 		_dirtyColors = false;
 		Quaternion rotation = default(Quaternion);
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
-			Vector3 vector = ComputeSpline(i);
-			if (vector != Vector3.zero)
+			Vector3 direction = ComputeSpline(i);
+			if (direction != Vector3.zero)
 			{
-				rotation.SetLookRotation(vector, Vector3.up);
+				rotation.SetLookRotation(direction, Vector3.up);
 			}
 			for (int j = 0; j < _segments; j++)
 			{
