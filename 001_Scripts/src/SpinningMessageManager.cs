@@ -29,7 +29,7 @@ public class SpinningMessageManager : MonoBehaviour
 				if (go == null)
 				{
                     go = Instantiate(_template, new Vector3(0.0f, 0.0f, -20.0f), Quaternion.identity) as GameObject;				
-					go.name = "*SPinning T3xt*";
+					go.name = SPINNING_TEXT_NAME;
 					
 					SpinningMessage sm = go.GetComponent(typeof(SpinningMessage)) as SpinningMessage;
 					

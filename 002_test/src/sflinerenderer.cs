@@ -57,8 +57,7 @@ public partial class SFLineRenderer : MonoBehaviour {
 	// Compute the spline steepness at a point.
 	private Vector3 ComputeSpline(int i) {
 		if (_points.Length <= 1) {
-			Vector3 p = new Vector3(0, 0, 1);
-			return p;
+			return new Vector3(0, 0, 1);
 		}
 		if (i == 0) {
 			return _points[1] - _points[0];

@@ -200,7 +200,6 @@ public class BallPathCalculator
 		
 		GameObject ball = Objects.Ball;
 		GameObject batterWicket = Objects.BatterWicket;
-		GameObject bowlerWicket = Objects.BowlerWicket;
 			
 		Vector3 innerWicketCenter = batterWicket.transform.position;
 			
@@ -232,7 +231,6 @@ public class BallPathCalculator
 		hitPoint = Vector3.zero;
 		
 		GameObject ball = Objects.Ball;
-		GameObject batterWicket = Objects.BatterWicket;
 		GameObject bowlerWicket = Objects.BowlerWicket;
 			
 		Vector3 innerWicketCenter = bowlerWicket.transform.position;

@@ -84,15 +84,12 @@ public class DeliveryManager
         float batterPerception = batterStats.Awareness + batterStats.Positioning + 0.2f * Random.Range(0.0f, 1.0f) + 0.2f * Random.Range(0.0f, 1.0f) + 0.2f * Random.Range(0.0f, 1.0f);
         float bowlerPerception = bowlerStats.Awareness + 0.2f * Random.Range(0.0f, 1.0f) + 0.2f * Random.Range(0.0f, 1.0f) + 0.2f * Random.Range(0.0f, 1.0f);
 
-        float result = batterPerception - bowlerPerception;
-        return result;
+        return batterPerception - bowlerPerception;
     }
 
     private float CalculateDeliveryAccuracy(PlayerStats bowlerStats)
     {
-        float result = bowlerStats.Precision + bowlerStats.PaceBowling - 0.2f;
-
-        return result;
+        return bowlerStats.Precision + bowlerStats.PaceBowling - 0.2f;
     }
 	
 	public DeliveryProfile GetRandomPaceProfile()

@@ -38,10 +38,10 @@ public class SpriteRenderer : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if (!(_camera == null))
+		if (_camera != null)
 		{
-			base.transform.LookAt(base.transform.position + _camera.transform.rotation * Vector3.back, _camera.transform.rotation * Vector3.up);
-			base.transform.rotation *= Quaternion.AngleAxis(_roll * 57.29578f, Vector3.forward);
+			transform.LookAt(transform.position + _camera.transform.rotation * Vector3.back, _camera.transform.rotation * Vector3.up);
+			transform.rotation *= Quaternion.AngleAxis(_roll * Mathf.Rad2Deg, Vector3.forward);
 		}
 	}
 }

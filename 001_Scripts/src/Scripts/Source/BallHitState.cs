@@ -81,9 +81,8 @@ public class BallHitState : GameState {
 		
 		gsc.RetrieveBallResult();
 		
-		IShot nullShot = null;
-		gsc.ClientShot = nullShot;
-		gsc.Shot = nullShot;
+		gsc.ClientShot = null;
+		gsc.Shot = null;
 		gsc.State = new PostDeliveryState();
 	}
 }

@@ -37,8 +37,8 @@ public class FielderController : MonoBehaviour {
 	private void Awake() 
 	{
 		_fielderStats = new FielderStats();
-		_gameObject = base.gameObject;
-		_transform = base.transform;
+		_gameObject = gameObject;
+		_transform = transform;
 		_goodModel = transform.FindChild ("Fielder model").gameObject;
 		_lowPolyModel = transform.FindChild ("Low Poly Idle").gameObject;
 		_goodAnimation = _goodModel.animation;

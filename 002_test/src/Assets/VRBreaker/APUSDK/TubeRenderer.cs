@@ -52,11 +52,11 @@ public partial class TubeRenderer : MonoBehaviour
 
 	public void Awake()
 	{
-		base.gameObject.AddComponent(typeof(MeshFilter));
-		MeshRenderer meshRenderer = base.gameObject.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
+		gameObject.AddComponent(typeof(MeshFilter));
+		MeshRenderer meshRenderer = gameObject.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
 		meshRenderer.material = Material;
 		_lastPoints = null;
-		_mesh = (base.gameObject.GetComponent("MeshFilter") as MeshFilter).mesh;
+		_mesh = (gameObject.GetComponent("MeshFilter") as MeshFilter).mesh;
 		UpdateCache();
 	}
 
@@ -140,8 +140,7 @@ public partial class TubeRenderer : MonoBehaviour
 	{
 		if (_points.Length <= 1)
 		{
-			Vector3 result = new Vector3(0f, 0f, 1f);
-			return result;
+			return new Vector3(0f, 0f, 1f);
 		}
 		if (i == 0)
 		{
@@ -163,8 +162,7 @@ public partial class TubeRenderer : MonoBehaviour
 		for (int i = 0; i < count; i++)
 		{
 			_radii[i] = 1f;
-			Color white = Color.white;
-			_colors[i] = white;
+			_colors[i] = Color.white;
 			_colors[i].a = 0.2f;
 		}
 		UpdateCache();
