@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on, through the game's own classes.
+// The rules the game rests on, through the game's own classes.
 [Collection("Game")]
 public class RuleTests
 {

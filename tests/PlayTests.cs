@@ -4,13 +4,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test per job of DESIGN §7, through the example's scenes, input and the controls drawn.
+// One test for each thing the player does, through the example's scenes, input and the controls drawn.
 [Collection("Game")]
-public class JobTests
+public class PlayTests
 {
 	readonly ServerFixture _server;
 
-	public JobTests(ServerFixture server)
+	public PlayTests(ServerFixture server)
 	{
 		_server = server;
 	}
@@ -34,7 +34,6 @@ public class JobTests
 		return ((Renderer)model.GetComponentInChildren(typeof(Renderer))).material.name;
 	}
 
-	// 1
 	[Fact]
 	public void StartLoadsTheMenusAndShowsTheFirstRunMenuWithoutProfile()
 	{
@@ -46,7 +45,6 @@ public class JobTests
 		Assert.DoesNotContain("Quick Start", Game.Texts);
 	}
 
-	// 2
 	[Fact]
 	public void FirstRunSkipWithoutNetworkGoesToTheMainMenuWithoutProfile()
 	{
@@ -70,7 +68,6 @@ public class JobTests
 		Assert.Equal("Instructions", Host.LoadedLevelName);
 	}
 
-	// 3
 	[Fact]
 	public void MainMenuShowsTheProfileNameAndItsButtons()
 	{
@@ -81,7 +78,6 @@ public class JobTests
 			Assert.True(Game.Control(button).Enabled, button);
 	}
 
-	// 4
 	[Fact]
 	public void CreateProfileTypesOnTheKeyboardAndGetsAnAccount()
 	{
@@ -93,7 +89,6 @@ public class JobTests
 		Assert.StartsWith("cara", File.ReadAllText("sc_profiles.txt"));
 	}
 
-	// 5
 	[Fact]
 	public void AnonymousProfileFromTheServerLastsBetweenRuns()
 	{
@@ -111,7 +106,6 @@ public class JobTests
 		Assert.True(ProfileManager.Instance.Current.IsAnon);
 	}
 
-	// 6
 	[Fact]
 	public void OptionsAreKeptBetweenRuns()
 	{
@@ -131,7 +125,6 @@ public class JobTests
 		Assert.False(Game.Control("Disabled").Value);
 	}
 
-	// 7
 	[Fact]
 	public void CreditsScrollWithTheArrowsAndByDragging()
 	{
@@ -170,7 +163,6 @@ public class JobTests
 		Assert.Equal(Difficulty.Hard, GameManager.Instance.Difficulty);
 	}
 
-	// 9
 	[Fact]
 	public void QuickStartPlaysTheQuickStartOversWithTheLastPlayMatchColour()
 	{
@@ -187,7 +179,6 @@ public class JobTests
 		Assert.Equal("BatterYellow", BatterUniform());
 	}
 
-	// 10
 	[Fact]
 	public void HelpHasTwoPagesAndIsNotShownAgainBeforeAMatch()
 	{
@@ -204,7 +195,6 @@ public class JobTests
 		Assert.Equal("OnField", Host.LoadedLevelName);
 	}
 
-	// 11
 	[Fact]
 	public void PregameInstructionsGoOnToTheMatchOnATap()
 	{
@@ -216,7 +206,6 @@ public class JobTests
 		Assert.Equal("OnField", Host.LoadedLevelName);
 	}
 
-	// 12
 	[Fact]
 	public void LoadingScreenShowsATipThenTheMatch()
 	{
@@ -230,7 +219,6 @@ public class JobTests
 		Assert.Equal("OnField", Host.LoadedLevelName);
 	}
 
-	// 13
 	[Fact]
 	public void OneOverMatchEndsInStatisticsAndDoneGoesBackToTheMenu()
 	{
@@ -248,7 +236,6 @@ public class JobTests
 		Assert.Contains("Quick Start", Game.Texts);
 	}
 
-	// 14
 	[Fact]
 	public void FieldViewPansZoomsAndReturns()
 	{
@@ -269,7 +256,6 @@ public class JobTests
 		Assert.IsType<PreDeliveryState>(match.State);
 	}
 
-	// 15
 	[Fact]
 	public void CameraAxesSwitchCamerasAndTheFreeCameraMoves()
 	{
@@ -294,7 +280,6 @@ public class JobTests
 		Assert.False(camera("FreeCamera").enabled);
 	}
 
-	// 16
 	[Fact]
 	public void MatchStatsAndResultAreUploadedForAProfileWithAnId()
 	{
@@ -313,7 +298,6 @@ public class JobTests
 		Game.Answered(() => Game.Stats.Count == 0);
 	}
 
-	// 17
 	[Fact]
 	public void HallOfFameSelectsALeaderboardAndATab()
 	{
@@ -367,7 +351,6 @@ public class JobTests
 		}
 	}
 
-	// 18
 	[Fact]
 	public void SpinningMessageShowsTheQueuedTextThenGoes()
 	{
