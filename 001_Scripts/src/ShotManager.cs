@@ -190,12 +190,10 @@ public class ShotManager
 	
 	private Vector3 AddRandomness(Vector3 vec, float randomAng)
 	{
-		Vector3 dummy1	= vec;
-		
-		Vector3 dummy2	= new Vector3(1,0,0);
+		Vector3 xAxis	= new Vector3(1,0,0);
 
 		// first we find the cross product of what we have and something else
-		Vector3 cross1	= Vector3.Cross(dummy1,dummy2);
+		Vector3 cross1	= Vector3.Cross(vec,xAxis);
 	
 		// cross product again to get another component for the randomness
 		Vector3 cross2	= Vector3.Cross(vec, cross1);
