@@ -303,9 +303,10 @@ public class FieldingSimulator
 				stumpTime += runTime;
 				this._totalBallPath.AddSample(runStart + runOffset, Vector3.zero, stumpTime, Vector3.zero);
 			}
+			float time = stumpTime + FielderStump.STUMP_ANIMATION_LENGTH;
 			this._fielderActions[index].Add(new FielderStump(target, stumpTime));
-			this._fielderActions[index].Add(new FielderIdle(stumpTime + FielderStump.STUMP_ANIMATION_LENGTH, true));
-			this.EndSimulation(stumpTime + FielderStump.STUMP_ANIMATION_LENGTH);
+			this._fielderActions[index].Add(new FielderIdle(time, true));
+			this.EndSimulation(time);
 		}
 		else
 		{
